@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using cliext;
 
@@ -27,6 +28,25 @@ namespace RadiologyViewer
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
         private System.ComponentModel.Container components;
+        private const string info_file = "info.txt";
+
+        public Home()
+        {
+            InitializeComponent();
+            paths = new StringVector();
+            names = new StringVector();
+            if (File.Exists(info_file))
+            {
+                string[] lines = File.ReadAllLines(info_file);
+                for (int i = 0; i + 1 < lines.Length; i += 2)
+                {
+                    names.push_back(lines[i]);
+                    paths.push_back(lines[i + 1]);
+                }
+            }
+            panelLabel.Hide();
+            update_everything();
+        }
 
         /// <summary> 
         /// Clean up any resources being used.
@@ -182,6 +202,7 @@ namespace RadiologyViewer
             buttonRename.TabIndex = 7;
             buttonRename.Text = "Rename";
             buttonRename.UseVisualStyleBackColor = true;
+            buttonRename.Click += new System.EventHandler(buttonRename_Click);
             // 
             // label2
             //
@@ -235,6 +256,42 @@ namespace RadiologyViewer
             return -1;
         }
 
+        private int string_to_int(string text, bool whole)
+        {
+            int number = 0;
+            foreach (char c in text)
+            {
+                int digit = chdig_to_intdig((sbyte)c);
+                if (digit < 0)
+                    return whole ? -1 : number;
+                number = number * 10 + digit;
+            }
+            return number;
+        }
+
+        private bool acceptable_name(string text)
+        {
+            if (text.Length == 0)
+                return false;
+            foreach (char c in text)
+            {
+                if (!char.IsLetterOrDigit(c))
+                    return false;
+            }
+            return true;
+        }
+
+        private void save_info()
+        {
+            string[] lines = new string[2 * names._Mysize];
+            for (int i = 0; i < names._Mysize; i++)
+            {
+                lines[2 * i] = names[i];
+                lines[2 * i + 1] = paths[i];
+            }
+            File.WriteAllLines(info_file, lines);
+        }
+
         private void update_everything()
         {
             save_info();
@@ -265,13 +322,27 @@ namespace RadiologyViewer
             if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
             {
                 paths.push_back(folderBrowserDialog1.SelectedPath);
-                panelLabel.Show();
-                buttonSelectFolder.Enabled = false;
-                listBox1.Enabled = false;
-                buttonView.Enabled = false;
-                buttonRename.Enabled = false;
-                buttonDelete.Enabled = false;
+                show_label_panel();
             }
+        }
+
+        private void buttonRename_Click(object sender, EventArgs e)
+        {
+            if (ref_num >= 0 && ref_num < names._Mysize)
+            {
+                textBoxName.Text = names[ref_num];
+                show_label_panel();
+            }
+        }
+
+        private void show_label_panel()
+        {
+            panelLabel.Show();
+            buttonSelectFolder.Enabled = false;
+            listBox1.Enabled = false;
+            buttonView.Enabled = false;
+            buttonRename.Enabled = false;
+            buttonDelete.Enabled = false;
         }
 
         private void buttonExit_Click(object sender, EventArgs e)
@@ -283,7 +354,10 @@ namespace RadiologyViewer
         {
             if (acceptable_name(textBoxName.Text))
             {
-                names.push_back(textBoxName.Text);
+                if (names._Mysize < paths._Mysize)
+                    names.push_back(textBoxName.Text);
+                else
+                    names[ref_num] = textBoxName.Text;
                 panelLabel.Hide();
                 buttonSelectFolder.Enabled = true;
                 listBox1.Enabled = true;

@@ -286,4 +286,78 @@ namespace cliext
         {
         }
     }
+
+    internal class StringVector : IDisposable
+    {
+        internal string[] _Myarray = new string[0];
+        internal int _Mysize;
+
+        private ref string at(int _Pos)
+        {
+            if (_Pos < 0 || _Mysize <= _Pos)
+                throw new ArgumentOutOfRangeException("_Pos");
+            return ref _Myarray[_Pos];
+        }
+
+        public string this[int _Pos]
+        {
+            get { return at(_Pos); }
+            set { at(_Pos) = StringValueTraits.make_value(ref value); }
+        }
+
+        public void push_back(string _Val)
+        {
+            if (_Mysize == _Myarray.Length)
+                Array.Resize(ref _Myarray, 2 * _Mysize + 1);
+            _Myarray[_Mysize++] = StringValueTraits.make_value(ref _Val);
+        }
+
+        public void resize(int _Newsize)
+        {
+            while (_Newsize < _Mysize)
+            {
+                StringValueTraits.unmake_value(ref _Myarray[--_Mysize]);
+                _Myarray[_Mysize] = null;
+            }
+            while (_Mysize < _Newsize)
+                push_back(null);
+        }
+
+        public void op_Assign(StringVector _Right)
+        {
+            if (_Right == this)
+                return;
+            resize(0);
+            for (int _Idx = 0; _Idx < _Right._Mysize; _Idx++)
+                push_back(_Right[_Idx]);
+        }
+
+        public void Dispose()
+        {
+            resize(0);
+        }
+    }
+}
+
+namespace cliext.impl
+{
+    internal class VectorStorage
+    {
+        internal byte[][] _Myarray = new byte[0][];
+        internal int _Mysize;
+
+        public ref byte[] at(int _Pos)
+        {
+            if (_Pos < 0 || _Mysize <= _Pos)
+                throw new ArgumentOutOfRangeException("_Pos");
+            return ref _Myarray[_Pos];
+        }
+
+        public void push_back(byte[] _Val)
+        {
+            if (_Mysize == _Myarray.Length)
+                Array.Resize(ref _Myarray, 2 * _Mysize + 1);
+            _Myarray[_Mysize++] = ByteArrayValueTraits.make_value(ref _Val);
+        }
+    }
 }
