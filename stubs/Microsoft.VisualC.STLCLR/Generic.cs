@@ -1,5 +1,5 @@
 // Stand-in for the .NET Framework's Microsoft.VisualC.STLCLR assembly, which Mono does not have:
-// only the iterator members that src/RadiologyViewer/Ptr.Initializer.cs implements or calls.
+// only the iterator members that src/RadiologyViewer/Vector.cs implements or calls.
 namespace Microsoft.VisualC.StlClr.Generic
 {
     public interface IInputIterator<TValue>
