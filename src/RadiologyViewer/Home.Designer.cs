@@ -53,9 +53,8 @@ namespace RadiologyViewer
         /// </summary>
         private void ReleaseComponents()
         {
-            System.ComponentModel.Container c = components;
-            if (c != null)
-                c.Dispose();
+            if (components != null)
+                components.Dispose();
         }
 
         #region Windows Form Designer generated code
@@ -244,7 +243,6 @@ namespace RadiologyViewer
 
         private void listBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ref_num = 0;
             ref_num = string_to_int(listBox1.Text, false) - 1;
         }
 
@@ -378,9 +376,8 @@ namespace RadiologyViewer
             int count = names._Mysize;
             if (count > 0)
             {
-                int index = ref_num;
-                if (index >= 0 && index < count)
-                    view_images(index);
+                if (ref_num >= 0 && ref_num < count)
+                    view_images(ref_num);
             }
             GC.Collect();
         }

@@ -77,12 +77,12 @@ namespace cliext
 
         public ref byte[] get_cref()
         {
-            int _Num = _Myoffset; return ref _Mycont.at(_Num);
+            return ref _Mycont.at(_Myoffset);
         }
 
         public ref byte[] get_ref()
         {
-            int _Num = _Myoffset; return ref _Mycont.at(_Num);
+            return ref _Mycont.at(_Myoffset);
         }
 
         // decrement
@@ -126,7 +126,7 @@ namespace cliext
 
         public static ref byte[] op_PointerDereference(ref ByteArrayIterator _Left)
         {
-            int _Num = _Left._Myoffset; return ref _Left._Mycont.at(_Num);
+            return ref _Left._Mycont.at(_Left._Myoffset);
         }
 
         public static ByteArrayIterator op_Addition(ref ByteArrayIterator _Left, int _Right)
@@ -204,7 +204,7 @@ namespace cliext
 
         public ref byte[] get_cref()
         {
-            int _Num = _Myoffset; return ref _Mycont.at(_Num);
+            return ref _Mycont.at(_Myoffset);
         }
 
         ref byte[] IOutputIterator<byte[]>.get_ref()
@@ -253,7 +253,7 @@ namespace cliext
 
         public static ref byte[] op_PointerDereference(ref ByteArrayConstIterator _Left)
         {
-            int _Num = _Left._Myoffset; return ref _Left._Mycont.at(_Num);
+            return ref _Left._Mycont.at(_Left._Myoffset);
         }
 
         public static ByteArrayConstIterator op_Addition(ref ByteArrayConstIterator _Left, int _Right)
