@@ -246,7 +246,7 @@ namespace RadiologyViewer
             ref_num = string_to_int(listBox1.Text, false) - 1;
         }
 
-        private int chdig_to_intdig(sbyte c)
+        private int chdig_to_intdig(char c)
         {
             int digit = c - '0';
             if (digit >= 0 && digit <= 9)
@@ -259,7 +259,7 @@ namespace RadiologyViewer
             int number = 0;
             foreach (char c in text)
             {
-                int digit = chdig_to_intdig((sbyte)c);
+                int digit = chdig_to_intdig(c);
                 if (digit < 0)
                     return whole ? -1 : number;
                 number = number * 10 + digit;
