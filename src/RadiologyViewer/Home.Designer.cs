@@ -387,8 +387,6 @@ namespace RadiologyViewer
             using (StringVector keptNames = new StringVector())
             using (StringVector keptPaths = new StringVector())
             {
-                keptNames.resize(0);
-                keptPaths.resize(0);
                 if (names._Mysize <= 0 || ref_num < 0 || ref_num >= names._Mysize)
                     return;
                 if (MessageBox.Show("Delete this folder?", "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
