@@ -27,7 +27,7 @@ namespace cliext
             _Myoffset = _Right.get_bias();
         }
 
-        // default constructor
+        // construct from container and offset
         public ByteArrayIterator(VectorStorage _Cont, int _Offset)
         {
             _Mycont = _Cont;
@@ -159,7 +159,7 @@ namespace cliext
         internal VectorStorage _Mycont;
         internal int _Myoffset;
 
-        // default constructor
+        // construct from container and offset
         public ByteArrayConstIterator(VectorStorage _Cont, int _Offset)
         {
             _Mycont = _Cont;
